@@ -148,7 +148,7 @@ namespace MiviNo.GreatAnimeTools.AnimeCalc
 		/// </summary>
 		private void InitializeComponent()
 		{
-			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(MainForm));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MainForm));
 			this.input7 = new System.Windows.Forms.Button();
 			this.input8 = new System.Windows.Forms.Button();
 			this.input9 = new System.Windows.Forms.Button();
@@ -675,11 +675,13 @@ namespace MiviNo.GreatAnimeTools.AnimeCalc
 		private void fpsmode24_CheckedChanged(object sender, System.EventArgs e)
 		{
 			currentfps = 24;
+			operand = new Timing(currentfps);
 		}
 
 		private void fpsmode30_CheckedChanged(object sender, System.EventArgs e)
 		{
 			currentfps = 30;
+			operand = new Timing(currentfps);
 		}
 
 		/// <summary>
