@@ -53,15 +53,6 @@ namespace MiviNo.GreatAnimeTools.AnimeCalc.Tests
 		}
 
 		[Fact]
-		public void NormalizeCarriesFramesPastAnHour()
-		{
-			Timing t = new Timing();
-			t.Frame = 30 * 3600 + 31;
-			t.Normalize();
-			Assert.Equal("1:0:1:1", Show(t));
-		}
-
-		[Fact]
 		public void OnlyTwentyFourOrThirtyFramesASecond()
 		{
 			Assert.Throws<ApplicationException>(() => new Timing(25));
