@@ -74,7 +74,16 @@ namespace MiviNo.GreatAnimeTools.AnimeCalc
 		{
 			// OpenOrCreate creates the file when it is missing instead of throwing, and
 			// FileShare.None keeps it locked until the reader is closed.
-			FileStream fs = new FileStream("language.cfg", FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
+			Stream fs;
+			try
+			{
+				fs = new FileStream("language.cfg", FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
+			}
+			catch (UnauthorizedAccessException)
+			{
+				// Where the user cannot write, the file is only read, and a missing one reads as empty.
+				fs = File.Exists("language.cfg") ? (Stream)File.OpenRead("language.cfg") : Stream.Null;
+			}
 			StreamReader sr = new StreamReader(fs);
 			try
 			{
@@ -82,7 +91,7 @@ namespace MiviNo.GreatAnimeTools.AnimeCalc
 			}
 			catch
 			{
-				sr.Close();
+				fs.SetLength(0);
 				StreamWriter sw = new StreamWriter(fs);
 				sw.Write("en-US");
 				sw.Flush();
@@ -101,11 +110,18 @@ namespace MiviNo.GreatAnimeTools.AnimeCalc
 			}
 			catch
 			{
-				// The file is rewritten with en-US so the next start does not fail the same way.
-				StreamWriter sw = new StreamWriter("language.cfg", false);
-				sw.Write("en-US");
-				sw.Flush();
-				sw.Close();
+				// The file is rewritten with en-US so the next start does not fail the same way,
+				// where the user can write to it.
+				try
+				{
+					StreamWriter sw = new StreamWriter("language.cfg", false);
+					sw.Write("en-US");
+					sw.Flush();
+					sw.Close();
+				}
+				catch (UnauthorizedAccessException)
+				{
+				}
 				MessageBox.Show("Unsupported language, changing to English", "Error");
 				Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-US");
 			}
@@ -632,7 +648,7 @@ namespace MiviNo.GreatAnimeTools.AnimeCalc
 			{
 
 				// The first plus after NONE seeds the total with the shown value; later presses
-				// add to it.
+				// apply the pending plus or minus to it.
 				if (prev == (int)prevop.NONE)
 				{
 					operand.Frame = Convert.ToInt32(this.framesec.Text);
@@ -647,7 +663,28 @@ namespace MiviNo.GreatAnimeTools.AnimeCalc
 					operand.Second = Convert.ToInt32(this.secsec.Text);
 					operand.Minute = Convert.ToInt32(this.minutesec.Text);
 					operand.Hour = Convert.ToInt32(this.hoursec.Text);
+					if (prev == (int)prevop.MINUS)
+						prevtemp -= operand.GetFrames();
+					else
+						prevtemp += operand.GetFrames();
+				}
+				// As in minusbutton_Click, a pending minus that would go below zero is undone and
+				// stays pending.
+				if (prevtemp < 0)
+				{
+					if(culturemode == "ja-JP")
+						MessageBox.Show("現バージョンでは負の時間系列をサポートしません。", "エラー");
+					else
+						MessageBox.Show("Current version does not support negative time", "Notice");
 					prevtemp += operand.GetFrames();
+					operand.Reset();
+					operand.Frame = prevtemp;
+					operand.Normalize();
+					framesec.Text = operand.Frame.ToString();
+					secsec.Text = operand.Second.ToString();
+					minutesec.Text = operand.Minute.ToString();
+					hoursec.Text = operand.Hour.ToString();
+					return;
 				}
 				// All frames go into Frame, and Normalize is left to carry them into seconds,
 				// minutes and hours.
@@ -809,7 +846,11 @@ namespace MiviNo.GreatAnimeTools.AnimeCalc
 					operand.Second = Convert.ToInt32(this.secsec.Text);
 					operand.Minute = Convert.ToInt32(this.minutesec.Text);
 					operand.Hour = Convert.ToInt32(this.hoursec.Text);
-					prevtemp -= operand.GetFrames();
+					// The pending operation is applied before this minus takes its place.
+					if (prev == (int)prevop.PLUS)
+						prevtemp += operand.GetFrames();
+					else
+						prevtemp -= operand.GetFrames();
 				}
 				// A negative result is undone by adding the operand back. For example, 10 minus 15
 				// gives -5, which is restored to 10. The method returns without setting prev, so

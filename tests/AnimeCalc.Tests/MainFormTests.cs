@@ -158,10 +158,19 @@ namespace MiviNo.GreatAnimeTools.AnimeCalc.Tests
 			this.Type("0:0:0:1");
 			this.Press("equalbutton");
 			Assert.Equal("0:0:59:29", this.Shown());
+
+			this.Type("0:0:0:10");
+			this.Press("plusbutton");
+			this.Type("0:0:0:5");
+			this.Press("minusbutton");
+			Assert.Equal("0:0:0:15", this.Shown());
+			this.Type("0:0:0:3");
+			this.Press("plusbutton");
+			Assert.Equal("0:0:0:12", this.Shown());
 		}
 
 		[Fact]
-		public void NegativeResultIsRefusedByMinusAndByEqual()
+		public void NegativeResultIsRefusedByMinusPlusAndEqual()
 		{
 			this.Start();
 			this.Type("0:0:0:10");
@@ -172,7 +181,10 @@ namespace MiviNo.GreatAnimeTools.AnimeCalc.Tests
 			this.Type("0:0:0:15");
 			this.Press("equalbutton");
 			Assert.Equal("0:0:0:10", this.Shown());
-			Assert.Equal(new[] { "Unregistered", "Notice", "Notice" }, captions);
+			this.Type("0:0:0:15");
+			this.Press("plusbutton");
+			Assert.Equal("0:0:0:10", this.Shown());
+			Assert.Equal(new[] { "Unregistered", "Notice", "Notice", "Notice" }, captions);
 		}
 
 		[Fact]
