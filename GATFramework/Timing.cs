@@ -29,8 +29,7 @@ namespace MiviNo.GreatAnimeTools.GATFramework
 		{
 			if ((framemode!=30)&&(framemode!=24))
 			{
-				ApplicationException e=new ApplicationException("Framemode not 30 or 24");
-				throw e;
+				throw new ApplicationException("Framemode not 30 or 24");
 			}
 			else
 			{
@@ -136,8 +135,7 @@ namespace MiviNo.GreatAnimeTools.GATFramework
 		/// <returns>Returns an integer with the total no of frames</returns>
 		public int GetFrames()
 		{
-			int f=this.h*60*60*fps + m*60*fps + s*fps + this.f;
-			return f;		
+			return h*60*60*fps + m*60*fps + s*fps + f;
 		}
 	
 	
