@@ -53,10 +53,10 @@ namespace MiviNo.GreatAnimeTools.AnimeCalc
 		private System.Windows.Forms.MenuItem menuItem4;
 		private enum prevop { PLUS=0, MINUS, NONE};
 		/// <summary>
-		/// Holds a prevop value cast to int. NONE means the next plus or minus starts a new total
-		/// instead of extending prevtemp.
+		/// The pending operation. NONE means the next plus or minus starts a new total instead of
+		/// extending prevtemp.
 		/// </summary>
-		private int prev;
+		private prevop prev;
 		/// <summary>
 		/// Running total in frames, as returned by GetFrames. It is valid only while prev is not
 		/// NONE.
@@ -82,7 +82,7 @@ namespace MiviNo.GreatAnimeTools.AnimeCalc
 			catch (UnauthorizedAccessException)
 			{
 				// Where the user cannot write, the file is only read, and a missing one reads as empty.
-				fs = File.Exists("language.cfg") ? (Stream)File.OpenRead("language.cfg") : Stream.Null;
+				fs = File.Exists("language.cfg") ? File.OpenRead("language.cfg") : Stream.Null;
 			}
 			StreamReader sr = new StreamReader(fs);
 			try
@@ -509,7 +509,7 @@ namespace MiviNo.GreatAnimeTools.AnimeCalc
 			target = hoursec;
 			target.Select();
 			operand.Reset();
-			prev = (int)prevop.NONE;
+			prev = prevop.NONE;
 		}
 
 		/// <summary>
@@ -562,7 +562,7 @@ namespace MiviNo.GreatAnimeTools.AnimeCalc
 			// This matches fpsmode30 being checked by default in InitializeComponent.
 			currentfps = 30;
 			operand = new Timing();
-			prev = (int)prevop.NONE;
+			prev = prevop.NONE;
 			operand.Reset();
 			this.ResetAll();
 		}
@@ -649,7 +649,7 @@ namespace MiviNo.GreatAnimeTools.AnimeCalc
 
 				// The first plus after NONE seeds the total with the shown value; later presses
 				// apply the pending plus or minus to it.
-				if (prev == (int)prevop.NONE)
+				if (prev == prevop.NONE)
 				{
 					operand.Frame = Convert.ToInt32(this.framesec.Text);
 					operand.Second = Convert.ToInt32(this.secsec.Text);
@@ -663,7 +663,7 @@ namespace MiviNo.GreatAnimeTools.AnimeCalc
 					operand.Second = Convert.ToInt32(this.secsec.Text);
 					operand.Minute = Convert.ToInt32(this.minutesec.Text);
 					operand.Hour = Convert.ToInt32(this.hoursec.Text);
-					if (prev == (int)prevop.MINUS)
+					if (prev == prevop.MINUS)
 						prevtemp -= operand.GetFrames();
 					else
 						prevtemp += operand.GetFrames();
@@ -697,7 +697,7 @@ namespace MiviNo.GreatAnimeTools.AnimeCalc
 				hoursec.Text = operand.Hour.ToString();
 				target = hoursec;
 				target.Select();
-				prev = (int)prevop.PLUS;
+				prev = prevop.PLUS;
 			}
 			catch
 			{
@@ -747,9 +747,9 @@ namespace MiviNo.GreatAnimeTools.AnimeCalc
 		private void equalbutton_Click(object sender, System.EventArgs e)
 		{
 			//Equal
-			if (!(prev == (int)prevop.NONE))
+			if (!(prev == prevop.NONE))
 			{
-				if (prev == (int)prevop.PLUS)
+				if (prev == prevop.PLUS)
 				{
 					try
 					{
@@ -775,7 +775,7 @@ namespace MiviNo.GreatAnimeTools.AnimeCalc
 							MessageBox.Show("Invalid entry, please try again", "Error");
 					}
 				}
-				else if (prev == (int)prevop.MINUS)
+				else if (prev == prevop.MINUS)
 				{
 					try
 					{
@@ -823,7 +823,7 @@ namespace MiviNo.GreatAnimeTools.AnimeCalc
 			operand.Normalize();
 			this.Normalize();
 			// After equals, the next plus or minus starts a fresh total from the displayed result.
-			prev = (int)prevop.NONE;
+			prev = prevop.NONE;
 		}
 
 		private void minusbutton_Click(object sender, System.EventArgs e)
@@ -832,7 +832,7 @@ namespace MiviNo.GreatAnimeTools.AnimeCalc
 			try
 			{
 
-				if (prev == (int)prevop.NONE)
+				if (prev == prevop.NONE)
 				{
 					operand.Frame = Convert.ToInt32(this.framesec.Text);
 					operand.Second = Convert.ToInt32(this.secsec.Text);
@@ -847,7 +847,7 @@ namespace MiviNo.GreatAnimeTools.AnimeCalc
 					operand.Minute = Convert.ToInt32(this.minutesec.Text);
 					operand.Hour = Convert.ToInt32(this.hoursec.Text);
 					// The pending operation is applied before this minus takes its place.
-					if (prev == (int)prevop.PLUS)
+					if (prev == prevop.PLUS)
 						prevtemp += operand.GetFrames();
 					else
 						prevtemp -= operand.GetFrames();
@@ -880,7 +880,7 @@ namespace MiviNo.GreatAnimeTools.AnimeCalc
 				hoursec.Text = operand.Hour.ToString();
 				target = hoursec;
 				target.Select();
-				prev = (int)prevop.MINUS;
+				prev = prevop.MINUS;
 			}
 			catch
 			{
@@ -955,7 +955,7 @@ namespace MiviNo.GreatAnimeTools.AnimeCalc
 			target = hoursec;
 			target.Select();
 			operand.Reset();
-			prev = (int)prevop.NONE;
+			prev = prevop.NONE;
 		}
 	}
 }
